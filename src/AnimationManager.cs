@@ -49,7 +49,7 @@ public class AnimationManager : MonoBehaviour
         // the start menu not shown.
         if (currTile != null)
             currTile.cameraAnimation.currAnimSpeed = (GameManager.gameState == GameState.pause) ? 0 : (
-                GameManager.gameState == GameState.startScene && GameGUI.startMenuState != StartMenuState.show) ? 0 : GameManager.animSpeed ;
+                GameManager.gameState == GameState.startScene && GameGUI.startMenuState != StartMenuState.mainMenu) ? 0 : GameManager.animSpeed ;
     }
 
     public void OnAnimationEnd(Vector3 oldPos, int customNextTileDirCode = -1)

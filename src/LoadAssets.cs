@@ -125,7 +125,7 @@ public class LoadAssets : MonoBehaviour
     
     void InitializeSourceURL()
     {
-        AssetBundleManager.SetSourceAssetBundleURL("http://downloads.example/Game_Run/AssetBundles/");
+        AssetBundleManager.SetSourceAssetBundleURL(url);
     }
 
     protected IEnumerator Initialize()

@@ -106,7 +106,7 @@ public class Player : MonoBehaviour {
     }
 
     private void CalcSpeed() {
-        if (GameManager.gameState == TitleState.loopPlaying) {
+        if (GameManager.gameState == GameState.gameplay) {
             // Speed is 3 × the distance the target moved since the previous step, so the stored
             // position must be updated on every step.
             speed = Vector3.Distance(followTargetTempPosition, followTarget.position) * 3;

@@ -59,8 +59,8 @@ public class Powerup : MonoBehaviour, IPoolable {
         sprite = GetComponent<SpriteRenderer>();
         animator = GetComponentInChildren<Animator>();
 
-        // A random blend keeps fun pickups from animating in step.
-        if (animator != null && powerUpType == PowerUpType.fun)
+        // A random blend keeps smile pickups from animating in step.
+        if (animator != null && powerUpType == PowerUpType.smile)
             animator.SetFloat("Blend", Random.Range(0f, 1f));
     }
 
@@ -82,19 +82,19 @@ public class Powerup : MonoBehaviour, IPoolable {
         if (!isActive)
             return;
 
-        if (powerUpType == PowerUpType.fun) {
+        if (powerUpType == PowerUpType.smile) {
 
             lookTarget = CameraParent.camerasRotParent;
 
-            //POWERUP FUN LOOKS TO CAMERAS
+            //POWERUP SMILE LOOKS TO CAMERAS
             if (lookTarget != null)
                 transform.LookAt(lookTarget, Vector3.up);
         }
     }
 
     public void OnMouseDown() {
-        // Tapping collects only during loop play and only once per activation.
-        if (!isActive || GameManager.gameState != TitleState.loopPlaying)
+        // Tapping collects only during gameplay and only once per activation.
+        if (!isActive || GameManager.gameState != GameState.gameplay)
             return;
 
         Collect();
@@ -145,8 +145,8 @@ public class Powerup : MonoBehaviour, IPoolable {
         StartCoroutine(AnimTimer());
         isActive = false;
         
-        // fun and any other type use smiles sounds; only shroom uses shroomz sounds.
-        audioSource.PlayOneShot(SoundManager.GetRandomAudioClipFromArray(powerUpType == PowerUpType.fun ? SoundManager.smilesSounds : powerUpType == PowerUpType.shroom ? SoundManager.shroomzSounds : SoundManager.smilesSounds));
+        // smile and any other type use smiles sounds; only shroom uses shroomz sounds.
+        audioSource.PlayOneShot(SoundManager.GetRandomAudioClipFromArray(powerUpType == PowerUpType.smile ? SoundManager.smilesSounds : powerUpType == PowerUpType.shroom ? SoundManager.shroomzSounds : SoundManager.smilesSounds));
 
         // The gain is ×0.7 above 1.1, ×2.5 below 0.9, then clamped to [0.7, max]. From 0.8 with
         // addSpeed 0.1: 0.8 + 0.25 = 1.05.
@@ -161,7 +161,7 @@ public class Powerup : MonoBehaviour, IPoolable {
         //FIRST STAGE => FLY down to player & disable after flying to him
 
         //here: only shroomz & smiles fly to dude on collect
-        if (powerUpType == PowerUpType.fun || powerUpType == PowerUpType.shroom) {
+        if (powerUpType == PowerUpType.smile || powerUpType == PowerUpType.shroom) {
             StartCoroutine(FlyToPlayer());
         }
 

@@ -138,7 +138,7 @@ public class Quest : MonoBehaviour
     {
         while (true)
         {
-            if (GameManager.gameState == GameState.inGame && !successed)
+            if (GameManager.gameState == GameState.gameplay && !successed)
             {
                 gameManager_collsCount = GameManager.collisionsCount;
                 gameManager_runTime = GameManager.runTime;
@@ -179,7 +179,7 @@ public class Quest : MonoBehaviour
     /// </summary>
     public void Tick()
     {
-        if (GameManager.gameState == GameState.inGame && !successed)
+        if (GameManager.gameState == GameState.gameplay && !successed)
         {
             gameManager_collsCount = GameManager.collisionsCount;
             gameManager_runTime = GameManager.runTime;

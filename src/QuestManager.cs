@@ -60,7 +60,7 @@ public class QuestManager : MonoBehaviour
             }
 
             //Показ квестов если еще не показаны
-            if (GameManager.gameState == GameState.inGame && questsArr.Length == 0)
+            if (GameManager.gameState == GameState.gameplay && questsArr.Length == 0)
             {
                 questsArr = new Quest[maxQuests];
                 List<int> usedArrNs = new List<int>();
@@ -89,7 +89,7 @@ public class QuestManager : MonoBehaviour
             }
 
             //Тик для квестов
-            if (GameManager.gameState == GameState.inGame && questsArr.Length > 0)
+            if (GameManager.gameState == GameState.gameplay && questsArr.Length > 0)
             {
                 for (int i = 0; i < questsArr.Length; ++i)
                 {

@@ -41,7 +41,7 @@ public class Shroom : MonoBehaviour {
     public void OnMouseDown()
     {
         // Once collected, isActive stays false until Reset, so further taps cannot count it twice.
-        if (!isActive || GameManager.gameState != GameManager.GameState.Gameplay) return;
+        if (!isActive || GameManager.gameState != GameState.gameplay) return;
 
         Collect();
     }

@@ -52,7 +52,7 @@ public class Smile : MonoBehaviour {
 
     public void OnMouseDown()
     {
-        if (!isActive || GameManager.gameState != GameManager.GameState.Gameplay) return;
+        if (!isActive || GameManager.gameState != GameState.gameplay) return;
 
         Collect();
     }

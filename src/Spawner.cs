@@ -119,11 +119,11 @@ public class Spawner : MonoBehaviour {
                 {
                     PowerUpType pwUpType = spawnedObjects[i].GetComponent<IPoolable>().PowerUpType;
 
-                    // Anything that is not bonus or smile goes to the shroomz list, obstacles
-                    // included.
+                    // Each type goes back to its own list; shroomz take the rest.
                     PoolManager.ReturnToPool(spawnedObjects[i], 
                         pwUpType == PowerUpType.bonus ? PoolManager.pooledPowerUPs : 
-                        pwUpType == PowerUpType.smile ? PoolManager.pooledSmiles : PoolManager.pooledShroomz);
+                        pwUpType == PowerUpType.smile ? PoolManager.pooledSmiles :
+                        pwUpType == PowerUpType.obstacle ? PoolManager.pooledObstacles : PoolManager.pooledShroomz);
 
                 }
                 else
