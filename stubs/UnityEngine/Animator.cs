@@ -62,6 +62,9 @@ namespace UnityEngine
         readonly Dictionary<string, bool> seenBools = new Dictionary<string, bool>();
         readonly HashSet<string> triggers = new HashSet<string>();
 
+        /// <summary>The parameters set so far, for the host's screen.</summary>
+        public IReadOnlyDictionary<string, object> Parameters { get { return parameters; } }
+
         public static int StringToHash(string name)
         {
             unchecked
