@@ -275,6 +275,7 @@ public static class Scenes
         GameObject root = Obj(name, null);
         GameObject runner = Obj("Runner", root.transform, typeof(Player), typeof(AudioSource), typeof(Rigidbody));
         runner.GetComponent<Player>().mask = 1 << PickupLayer;
+        runner.GetComponent<AudioSource>().clip = Clip("Runner Hit");
         Box(runner, new Vector3(0, 0.9f, 0), new Vector3(0.5f, 1.8f, 0.5f), CharacterLayer);
         GameObject model = Obj("Model " + number, runner.transform);
         Animate(model, new[] {

@@ -21,6 +21,13 @@ public static class ScreenView
         GameObject canvas = GameObject.Find("Canvas");
         if (canvas != null) PrintUi(canvas.transform, "");
         PrintWorld();
+        Console.WriteLine("pools: tiles " + PoolManager.poolTiles.Count + ", smiles " + PoolManager.pooledSmiles.Count + ", shroomz " + PoolManager.pooledShroomz.Count
+            + ", bonuses " + PoolManager.pooledPowerUPs.Count + ", obstacles " + PoolManager.pooledObstacles.Count);
+        AudioSource music = SoundManager.musicAudioSourceStatic;
+        AudioSource chaser = UnityEngine.Object.FindObjectsOfType<Enemy>().Select(e => e.GetComponent<AudioSource>()).FirstOrDefault();
+        if (music != null)
+            Console.WriteLine("audio: music " + music.clip.name + (music.isPlaying ? " playing" : " paused") + ", volume " + music.volume.ToString("0.00")
+                + ", pitch " + music.pitch.ToString("0.00") + (chaser != null ? "; chaser volume " + chaser.volume.ToString("0.00") : ""));
         if (AudioSource.played.Count > 0)
             Console.WriteLine("sounds: " + string.Join(", ", AudioSource.played.GroupBy(s => s).Select(g => g.Key + (g.Count() > 1 ? " x" + g.Count() : ""))));
         if (ParticleSystem.emitted.Count > 0)
