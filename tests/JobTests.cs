@@ -112,6 +112,12 @@ public class JobTests
         Assert.True(HostRun.Number(s[1], @"smiles (\d+), shroomz \d+, bonuses") > 25);
         Assert.Contains("Shroom:Collect", run.Output);
         Assert.Equal(HostRun.Number(s[1], @"smiles (\d+), shroomz") + 1, HostRun.Number(s[2], @"smiles (\d+), shroomz"));
+
+        HostRun bonus = new HostRun().Play(ToRun + "wait 6; key W; tap Bonus; wait 0.5; screen; wait 2; screen", 2);
+        Assert.Contains("speed 3.65, difficulty 5", bonus.Screens[0]);
+        Assert.Contains("auto-avoiding", bonus.Screens[0]);
+        Assert.Contains("Player Avoiding", bonus.Output);
+        Assert.DoesNotContain("auto-avoiding", bonus.Screens[1]);
     }
 
     [Fact]

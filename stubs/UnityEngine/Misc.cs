@@ -21,7 +21,7 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; internal set; }
     }
 
-    public enum KeyCode { None, W, A, S, D, Space, LeftShift, Escape }
+    public enum KeyCode { None, W, A, D, Space, LeftShift, Escape }
 
     public static class Input
     {
@@ -85,7 +85,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, "i:" + value); }
         public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, "i:"); return v == null ? defaultValue : int.Parse(v); }
         public static void DeleteAll() { Values.Clear(); Save(); }
-        public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
+        static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
     }
 
     public class AudioClip : Object { }
@@ -150,16 +150,14 @@ namespace UnityEngine
         readonly Task<byte[]> request;
         int delivered;
 
-        public string url { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
         public float progress { get { return isDone ? 1f : data == null || data.Length == 0 ? 0f : (float)delivered / data.Length; } }
-        public byte[] bytes { get; private set; }
+        byte[] bytes;
         public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url)
         {
-            this.url = url;
             Uri uri = new Uri(url);
             if (uri.IsFile)
             {
