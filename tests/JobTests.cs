@@ -208,13 +208,15 @@ public class JobTests
     [Fact]
     public void Quests_ThreeStartWithTheRun_ADoneOneTicks_AndRewardsArePaidOnTheStartScreen()
     {
-        HostRun run = new HostRun().Play(ToRun + "wait 2; screen; wait 12; screen; click Pause; wait 0.1; click Menu; wait 1.5; screen");
+        HostRun run = new HostRun().Play(ToRun + "wait 2; screen; wait 12; screen; wait 50; screen; click Pause; wait 0.1; click Menu; wait 1.5; screen");
         string[] s = run.Screens;
         Assert.Equal(3, s[0].Split('\n').Count(l => l.Contains("HUD/Quests/Quest(Clone)/Description")));
         Assert.Contains("Quest(Clone)/Description: \"- Run ", s[0]);
-        Assert.Contains("Quest(Clone)/Done: on", s[1]);
-        Assert.Contains("Quest reward added.", s[2]);
-        Assert.Equal(800, HostRun.Number(s[2], @"smiles (\d+), shroomz"));
+        Assert.Single(s[1].Split('\n'), l => l.Contains("Quest(Clone)/Done: on"));
+        Assert.Equal(3, s[2].Split('\n').Count(l => l.Contains("Quest(Clone)/Done: on")));
+        Assert.Contains("Quest reward added.\\n900 smiles", s[3]);
+        Assert.Equal(1400, HostRun.Number(s[3], @"smiles (\d+), shroomz"));
+        Assert.True(HostRun.Number(run.Save, @"RunDistanceHigh (\d+)") > 300);
     }
 
     [Fact]
