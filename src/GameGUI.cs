@@ -61,7 +61,8 @@ public class GameGUI : MonoBehaviour
 		SoundManager.PlayMusic(0);
 		// Ends the current tile animation before the player is reset.
 		AnimationManager.currTile.cameraAnimation.AnimationEnd(0);
-		// The runner is put on the start tile at once, so the chaser reset behind it is not crossed on the way back.
+		// The runner is put on the start tile at once, so on its way back it does not cross the
+		// chaser that the reset places behind it.
 		Player.playerTransform.position = AnimationManager.currTile.cameraAnimation.playerTr.position;
 		GameManager.ResetPlayerAfterDeath();
 		GameManager.animSpeed = 1f;

@@ -86,7 +86,7 @@ public class Powerup : MonoBehaviour, IPoolable {
 
             lookTarget = CameraParent.camerasRotParent;
 
-            //POWERUP SMILE LOOKS TO CAMERAS
+            //POWERUP FUN LOOKS TO CAMERAS
             if (lookTarget != null)
                 transform.LookAt(lookTarget, Vector3.up);
         }
