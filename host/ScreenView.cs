@@ -54,6 +54,7 @@ public static class ScreenView
             if (slider != null) Console.WriteLine("  slider " + at + ": " + slider.value);
             LayoutElement bar = child.GetComponent<LayoutElement>();
             if (bar != null) Console.WriteLine("  bar " + at + ": " + bar.preferredWidth);
+            if (child.GetComponent<Image>() != null) Console.WriteLine("  image " + at);
             RawImage image = child.GetComponent<RawImage>();
             if (image != null && image.enabled) Console.WriteLine("  image " + at + ": " + (image.texture == null ? "(none)" : image.texture.name)
                 + (image.rectTransform.localScale.x < 0 ? " mirrored" : "") + " size " + image.rectTransform.sizeDelta);
@@ -67,7 +68,8 @@ public static class ScreenView
         Tonemapping tone = UnityEngine.Object.FindObjectsOfType<Tonemapping>().FirstOrDefault();
         FirstPersonController fpc = UnityEngine.Object.FindObjectsOfType<FirstPersonController>().FirstOrDefault();
         Console.WriteLine("cameras: " + string.Join(", ", cameras.Select(c => c.name)) + (tone != null ? "; exposure " + tone.exposureAdjustment : "")
-            + (fpc != null ? "; gyro " + fpc.m_MouseLook.XGyroSensitivity + "/" + fpc.m_MouseLook.YGyroSensitivity : ""));
+            + (fpc != null ? "; gyro " + fpc.m_MouseLook.XGyroSensitivity + "/" + fpc.m_MouseLook.YGyroSensitivity : "")
+            + (UnityEngine.Screen.sleepTimeout == -1 ? "; the screen stays on" : ""));
         Tile tile = AnimationManager.currTile;
         if (tile != null)
             Console.WriteLine("tile " + tile.name + ": frame " + CameraAnimation.currFrame + " of " + tile.cameraAnimation.framesSeqs.Length

@@ -263,7 +263,8 @@ public class JobTests
     {
         HostRun run = new HostRun().Play("wait 0.5; screen; wait 0.5; screen; tap Particles; key Escape; wait 0.1; click Play; wait 8; key W; wait 9; key W; wait 9; key W; wait 5; screen", 3);
         string[] s = run.Screens;
-        Assert.Contains("cameras: Main Camera; exposure 1.5; gyro 1/0.6", s[0]);
+        Assert.Contains("cameras: Main Camera; exposure 1.5; gyro 1/0.6; the screen stays on", s[0]);
+        Assert.Contains("image BackImage", s[0]);
         Assert.NotEqual(s[0].Split('\n').First(l => l.Contains("HowToPanel/Video")), s[1].Split('\n').First(l => l.Contains("HowToPanel/Video")));
         Assert.Contains("MouseDown", run.Output);
         Assert.Contains("CamSwitcher:Trigger => camera 1", run.Output);
