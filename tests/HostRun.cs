@@ -37,7 +37,7 @@ public sealed class HostRun
     public string Save { get { return File.ReadAllText(SaveFile); } }
 
     /// <summary>The screens printed, in order.</summary>
-    public string[] Screens { get { return Regex.Split(Output, "(?m)^== screen").Length > 1 ? Regex.Split(Output, "(?m)^== screen")[1..] : new string[0]; } }
+    public string[] Screens { get { return Regex.Split(Output, "(?m)^== screen")[1..]; } }
 
     public static int Number(string text, string pattern)
     {
