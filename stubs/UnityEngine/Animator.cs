@@ -9,14 +9,13 @@ namespace UnityEngine
 {
     public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
 
-    /// <summary>A clip event: at a normalized time, the named method with an int, float or string argument.</summary>
+    /// <summary>A clip event: at a normalized time, the named method with an int or float argument.</summary>
     public class AnimationEvent
     {
         public float time;
         public string functionName;
         public int intParameter;
         public float floatParameter;
-        public string stringParameter;
     }
 
     public class AnimatorState
@@ -128,7 +127,7 @@ namespace UnityEngine
                 {
                     float at = k + e.time;
                     if (at <= from || at > to || jumps != jumpsBefore) continue;
-                    object arg = e.stringParameter != null ? e.stringParameter : e.floatParameter != 0 ? (object)e.floatParameter : e.intParameter;
+                    object arg = e.floatParameter != 0 ? (object)e.floatParameter : e.intParameter;
                     gameObject.SendMessage(e.functionName, arg);
                 }
             if (jumps == jumpsBefore && !state.loop && time >= 1f && state.next != null) Play(state.next);
