@@ -61,6 +61,7 @@ public class Shroom : MonoBehaviour {
         Debug.Log("Shroom:Collect");
 
         GameManager.currShroomzCount++;
+        playerTransform = Player.playerTransform;
         currState = TileState.active;
         StartCoroutine(AnimTimer());
         collider.enabled = false;

@@ -71,6 +71,7 @@ public class Smile : MonoBehaviour {
     public void Collect()
     {
         particleSystem.Emit(10);
+        playerTransform = Player.playerTransform;
         currState = TileState.active;
         StartCoroutine(AnimTimer());
         isActive = false;

@@ -111,6 +111,8 @@ public class JobTests
         Assert.True(HostRun.Number(s[1], @"obstacles (\d+)") > 15);
         Assert.True(HostRun.Number(s[1], @"smiles (\d+), shroomz \d+, bonuses") > 25);
         Assert.Contains("Shroom:Collect", run.Output);
+        Assert.DoesNotContain("Error:", run.Output);
+        Assert.DoesNotContain("Standalone", s[2].Split('\n').First(l => l.StartsWith("near: ")));
         Assert.Equal(HostRun.Number(s[1], @"smiles (\d+), shroomz") + 1, HostRun.Number(s[2], @"smiles (\d+), shroomz"));
 
         HostRun bonus = new HostRun().Play(ToRun + "wait 6; key W; tap Bonus; wait 0.5; screen; wait 2; screen", 2);
