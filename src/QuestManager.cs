@@ -100,9 +100,8 @@ public class QuestManager : MonoBehaviour
                 //Highscore logic
                 if ((int)GameManager.runDistance > runDistanceHighscoreTemp)
                 {
-                    // The cached value is reloaded from storage before the new record is written,
-                    // so the comparison on the next pass uses the record saved one tick earlier.
-                    runDistanceHighscoreTemp = GameData.GetValFromData("RunDistanceHigh");
+                    // The cached value follows the new record, so a later run must pass it.
+                    runDistanceHighscoreTemp = (int)GameManager.runDistance;
                     GameData.SetDataVal("RunDistanceHigh", ((int)GameManager.runDistance).ToString());
                     // One message per run; the flags reset on the start screen.
                     if (!runDistanceHighScoreMessageShown)
@@ -114,7 +113,7 @@ public class QuestManager : MonoBehaviour
 
                 if (GameManager.runTime > runTimeHighscoreTemp)
                 {
-                    runTimeHighscoreTemp = GameData.GetValFromData("RunTimeHigh");
+                    runTimeHighscoreTemp = GameManager.runTime;
                     GameData.SetDataVal("RunTimeHigh", GameManager.runTime.ToString());
                     if (!runTimeHighscoreMessageShown)
                     {

@@ -98,6 +98,24 @@ public class RuleTests
     }
 
     [Fact]
+    public void Highscores_AreKeptWhenALaterRunFallsShortOfThem()
+    {
+        GameData.data = "RunDistanceHigh 100/nRunTimeHigh 10/n";
+        GameManager.gameState = GameState.startScene;
+        QuestManager manager = Make<QuestManager>();
+        for (int i = 0; i < 25; i++) Engine.Step();
+        manager.questsArr = new[] { StartedQuest(0, 5f) };
+        GameManager.gameState = GameState.gameplay;
+        foreach (int[] run in new[] { new[] { 150, 12 }, new[] { 160, 20 }, new[] { 155, 15 } })
+        {
+            GameManager.runDistance = run[0]; GameManager.runTime = run[1];
+            for (int i = 0; i < 50; i++) Engine.Step();
+        }
+        Assert.Equal(160, GameData.GetValFromData("RunDistanceHigh"));
+        Assert.Equal(20, GameData.GetValFromData("RunTimeHigh"));
+    }
+
+    [Fact]
     public void Collision_TakesALife_KillsAtNone_AndCharacterOneLosesOnlyHalf()
     {
         Player.audioSource = Make<AudioSource>();
