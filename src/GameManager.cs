@@ -107,11 +107,12 @@ public class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// Reverses the death steps: restores time scale, animation, collider, chaser gap and lives,
-	/// and removes the corpse.
+	/// and removes the corpse. Collisions count again from 0, for the quests too.
 	/// </summary>
 	public static void ResetPlayerAfterDeath()
 	{
 		lives = startLives;
+		collisionsCount = 0;
 		gameState = GameState.gameplay;
 		animSpeed = 1f;
 		Player.playerSkinnedMesh.enabled = true;

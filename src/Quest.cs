@@ -221,8 +221,8 @@ public class Quest : MonoBehaviour
     }
 
     /// <summary>
-    /// On death the shared collision counter is reset here, which also clears it for every other
-    /// quest and for GameManager.
+    /// Checks run only in gameplay, so the death branch is not reached: the shared collision
+    /// counter is cleared by GameManager.ResetPlayerAfterDeath when a dead runner goes on.
     /// </summary>
     private bool CollectCollisions()
     {

@@ -142,6 +142,7 @@ public class JobTests
         Assert.Contains("I WANT <size=48><b>1</b></size> SHROOM\"", s[0]);
         Assert.Contains("gameplay", s[1].Split('\n')[0]);
         Assert.Contains("shroomz 4, lives 3/3", s[1]);
+        Assert.Contains("collisions 0", s[1]);
         Assert.Contains(": death,", s[2]);
         Assert.Contains("I WANT <size=48><b>3</b></size> SHROOMZ", s[2]);
         Assert.Contains("an ad stood in", run.Output);
