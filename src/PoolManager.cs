@@ -187,9 +187,11 @@ public class PoolManager : MonoBehaviour {
 
     public static Transform InstantiateFromPool(List<Transform> list, Vector3 pos, Quaternion rot)
     {
-        // Picks a random entry without removing it, so one instance can be placed twice in a
-        // single Spawn and jump between spots. An empty list throws here.
+        // Takes a random entry out of the list until it is returned, so one instance is never
+        // placed twice. An empty list gives null, which Spawner passes over.
+        if (list.Count == 0) return null;
         Transform newInstance = list[UnityEngine.Random.Range(0, list.Count)];
+        list.Remove(newInstance);
 
         newInstance.position = pos;
         newInstance.rotation = rot;
@@ -201,8 +203,7 @@ public class PoolManager : MonoBehaviour {
 
     public static void ReturnToPool(Transform obj, List<Transform> listToReturn)
     {
-        // Adds the object again even if it is already in the list, so duplicates pile up and
-        // change the random weighting.
+        // InstantiateFromPool took the object out of the list, so it is in the list once.
         listToReturn.Add(obj);
         obj.position = startSpawnPos;
         obj.GetComponent<IPoolable>().Deactivate();

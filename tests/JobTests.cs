@@ -104,12 +104,12 @@ public class JobTests
     [Fact]
     public void Pickups_TapsCollectThem_AndEveryKindGoesBackToItsOwnPool()
     {
-        HostRun run = new HostRun().Play(ToRun + "wait 9; tap Smile; tap Shroom; wait 0.1; screen; key W; wait 7; screen; wait 7; key W; wait 5; tap Standalone Smile; tap Standalone Shroom; wait 0.1; screen", 3);
+        HostRun run = new HostRun().Play(ToRun + "wait 9; tap Smile; tap Shroom; wait 0.1; screen; key W; wait 7; screen; wait 7; key W; wait 5; tap Standalone Smile; tap Standalone Shroom; wait 0.1; screen; click Pause; wait 0.1; click Menu; wait 4; screen", 3);
         string[] s = run.Screens;
         Assert.Contains("smiles 510, shroomz 6", s[0]);
         Assert.Contains("Smile Pop", s[0]);
-        Assert.True(HostRun.Number(s[1], @"obstacles (\d+)") > 15);
-        Assert.True(HostRun.Number(s[1], @"smiles (\d+), shroomz \d+, bonuses") > 25);
+        Assert.True(HostRun.Number(s[0], @"smiles (\d+), shroomz \d+, bonuses") < 25);
+        Assert.Contains("pools: tiles 5, smiles 25, shroomz 15, bonuses 6, obstacles 15", s[3]);
         Assert.Contains("Shroom:Collect", run.Output);
         Assert.DoesNotContain("Error:", run.Output);
         Assert.DoesNotContain("Standalone", s[2].Split('\n').First(l => l.StartsWith("near: ")));
