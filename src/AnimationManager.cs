@@ -144,11 +144,11 @@ public class AnimationManager : MonoBehaviour
             Debug.LogWarning("SpawnNextTile => nextTile = null -- dir = "+dir);
         }
 
-        // The running rotation is updated even when no tile was found, so after a failed spawn the
-        // next tile's heading is already turned.
-        rotShift *= Quaternion.Euler(0, currMoveDir == 1 ? -90 : currMoveDir == 2 ? 90 : 0, 0);
-
+        // The running rotation turns only when a tile was placed, so a retried spawn keeps its
+        // heading.
         if (nextTile == null) return false;
+
+        rotShift *= Quaternion.Euler(0, currMoveDir == 1 ? -90 : currMoveDir == 2 ? 90 : 0, 0);
 
 
         return true;

@@ -53,6 +53,8 @@ public class FPSCounter : MonoBehaviour
     public void OnOff(bool val)
     {
         isOn = val;
+        // A counter switched on starts a new period from now.
+        m_FpsNextPeriod = Time.realtimeSinceStartup + fpsMeasurePeriod;
        
         text.enabled = val;
     }

@@ -16,7 +16,6 @@ public class GameData : MonoBehaviour
 		GameManager.currShroomzCount = GetValFromData("CurrShroomz");
 		GameManager.funOMeter = GetValFromData("CurrSmiles");
 		charactersShop = GetValFromData("CharactersShop").ToString();
-		PlayerPrefs.SetString("LastStartedGameVersion", Application.version);
 		// ResetResources calls PlayerPrefs.DeleteAll, so FirstRun must be written after it or the
 		// flag would be erased.
 		if (PlayerPrefs.GetString("FirstRun") != "false")
@@ -29,7 +28,9 @@ public class GameData : MonoBehaviour
 			SetDataVal("FpsCounter", "-1");
 			SetDataVal("MusicVolume", "5");
 			SetDataVal("EnemySoundVolume", "5");
+			SaveData();
 		}
+		PlayerPrefs.SetString("LastStartedGameVersion", Application.version);
 		FPSCounter.isOn = (GetValFromData("FpsCounter") > 0);
 		if (PlayerPrefs.GetString("CharactersShop").Length == 0)
 		{

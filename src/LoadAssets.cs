@@ -27,6 +27,7 @@ public class LoadAssets : MonoBehaviour
     private float downloadSpeedTemp = 0;
 
     private BundlesLoadingState bundlesLoadingState;
+    private Coroutine customLoop;
 
     IEnumerator Start()
     {
@@ -67,7 +68,8 @@ public class LoadAssets : MonoBehaviour
             }
         }
 
-        StartCoroutine (CustomLoop ());
+        // One progress loop serves every load.
+        if (customLoop == null) customLoop = StartCoroutine (CustomLoop ());
         yield return GetBundlesVersionFromServer ();
         yield return StartCoroutine(Initialize());
         

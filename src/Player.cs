@@ -254,10 +254,12 @@ public class Player : MonoBehaviour {
         // Becomes ±1 or ±2.
         dir = dir * Random.Range(1, 3);
 
-        if (animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.3f)
+        // A running avoid restarts after 30% of its clip; otherwise the trigger starts one.
+        if (animator.GetCurrentAnimatorStateInfo(0).IsName("Avoiding Tree") && animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.3f)
         {
             animator.SetFloat("AvoidDirection", dir);
             animator.Play(animator.GetCurrentAnimatorStateInfo(0).fullPathHash, 0, 0f);
+            return;
         }
 
         animator.ResetTrigger("Avoid");

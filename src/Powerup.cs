@@ -177,12 +177,13 @@ public class Powerup : MonoBehaviour, IPoolable {
 
     public bool PlayerCollision() {
 
-        // Obstacles return true so Player applies the slowdown. Other types are collected and
-        // return false, so no slowdown.
+        // Obstacles return true so Player applies the slowdown. Other types are collected once
+        // and return false, so no slowdown.
         if (powerUpType == PowerUpType.obstacle)
             return true;
 
-        Collect();
+        if (isActive)
+            Collect();
 
         return false;
     }

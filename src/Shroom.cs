@@ -69,7 +69,7 @@ public class Shroom : MonoBehaviour {
         isActive = false;
 
         //Audio
-        audioSource = gameObject.AddComponent<AudioSource>();
+        if (audioSource == null) audioSource = gameObject.AddComponent<AudioSource>();
         // Full 3D sound within about 3 to 5 units; priority 254 is close to the lowest, so it
         // gives way first when voices run out.
         audioSource.spatialBlend = 1;

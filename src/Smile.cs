@@ -75,7 +75,7 @@ public class Smile : MonoBehaviour {
         currState = TileState.active;
         StartCoroutine(AnimTimer());
         isActive = false;
-        audioSource = gameObject.AddComponent<AudioSource>();
+        if (audioSource == null) audioSource = gameObject.AddComponent<AudioSource>();
         audioSource.spatialBlend = 1;
         audioSource.minDistance = 3f;
         audioSource.maxDistance = 5f;
