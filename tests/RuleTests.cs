@@ -138,13 +138,6 @@ public class RuleTests
         CharactersPrefabs.currCharacterN = 0;
     }
 
-    static Powerup Pickup(PowerUpType type)
-    {
-        Powerup p = new GameObject("Pickup").AddComponent<Powerup>();
-        p.powerUpType = type;
-        return p;
-    }
-
     [Fact]
     public void PickupCollect_AddsCounters_AndClampsLivesDifficultyAndSpeed()
     {
