@@ -85,7 +85,7 @@ public class AnimationManager : MonoBehaviour
             currTile.spawner.Spawn(GameManager.spawnerObstaclesCount,
                 GameManager.currentDifficulty * 3,
                 GameManager.currentDifficulty * GameManager.shroomzSpawnChanceDifficultyMult,
-                (int)((float)GameManager.currentDifficulty * GameManager.powerUpSpwnChanceDifficultyMult));
+                (int)(GameManager.currentDifficulty * GameManager.powerUpSpwnChanceDifficultyMult));
         }
 
         // Cleared after the spawn because SpawnNextTile reads currMoveDirection to place the new

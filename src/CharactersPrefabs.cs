@@ -55,7 +55,7 @@ public class CharactersPrefabs : MonoBehaviour
 		{
 			currCharacterN = (characterPrefabs.Length - 1);
 		}
-		Transform currPlayerT = Instantiate(characterPrefabs[currCharacterN], Vector3.zero, Quaternion.identity) as Transform;
+		Transform currPlayerT = Instantiate(characterPrefabs[currCharacterN], Vector3.zero, Quaternion.identity);
 		if (currPlayerT != null)
 		{
 			currPlayerT.position = ConectedTile.cameraAnimation.playerTr.position;

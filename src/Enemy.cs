@@ -156,7 +156,7 @@ public class Enemy : MonoBehaviour
 		GameObject corpsePrefab = Player.playerSkinnedMesh.gameObject;
 		// Copies the player's skinned mesh, bakes the current pose into a static mesh and parents
 		// it to the enemy part that caught the player.
-		GameObject corpse = Instantiate(corpsePrefab, corpsePrefab.transform.position, corpsePrefab.transform.rotation) as GameObject;
+		GameObject corpse = Instantiate(corpsePrefab, corpsePrefab.transform.position, corpsePrefab.transform.rotation);
 		if (corpse != null)
 		{
 			corpse.transform.localScale = Vector3.one;

@@ -120,7 +120,7 @@ public class GameData : MonoBehaviour
 		paramString = data.Substring(startInd, endInd - startInd);
 		paramVals = paramString.Split(' ');
 		// Only the value changes: "MusicVolume 5" becomes "MusicVolume 7".
-		paramVals[1] = val.ToString();
+		paramVals[1] = val;
 		paramString = paramVals[0] + " " + paramVals[1];
 		data = data.Remove(startInd, endInd - startInd);
 		data = data.Insert(startInd, paramString);

@@ -95,7 +95,7 @@ public class LoadAssets : MonoBehaviour
                 float diff = 100 - (currWWW.progress * 100);
                 float perSec = (currWWW.progress * 100) - downloadProgressTemp;
                 downloadSpeed = diff / (perSec);
-                downloadSpeed = Mathf.Lerp(downloadSpeedTemp, downloadSpeed, (float)0.2f);
+                downloadSpeed = Mathf.Lerp(downloadSpeedTemp, downloadSpeed, 0.2f);
                 if (float.IsNaN(downloadSpeed) || float.IsInfinity(downloadSpeed)) {
                     downloadSpeed = 0;
                 }
@@ -154,7 +154,7 @@ public class LoadAssets : MonoBehaviour
 
         if (prefab != null)
         {
-            Transform go = Instantiate(prefab.transform, Vector3.one * -9000, Quaternion.identity) as Transform;
+            Transform go = Instantiate(prefab.transform, Vector3.one * -9000, Quaternion.identity);
 
             if (go != null && go.GetComponent<Tile>() != null) {
                 PoolManager.poolTiles.Add(go.GetComponent<Tile>());

@@ -275,7 +275,7 @@ public class Player : MonoBehaviour {
 
         Debug.Log("Player Collision");
 
-        var puComponent = collObj.gameObject.GetComponent<Powerup>() as Powerup;
+        var puComponent = collObj.GetComponent<Powerup>();
         bool resetAfterCollision = true;
 
         if (puComponent != null) {

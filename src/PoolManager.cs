@@ -103,7 +103,7 @@ public class PoolManager : MonoBehaviour {
 
     void AddTileInstanceToPool(Transform prefab)
     {
-        Transform newInstance = Instantiate(prefab, startSpawnPos, Quaternion.identity) as Transform;
+        Transform newInstance = Instantiate(prefab, startSpawnPos, Quaternion.identity);
 
         if (newInstance != null)
         {
@@ -116,7 +116,7 @@ public class PoolManager : MonoBehaviour {
 
     void AddInstanceToPool(Transform prefab, List<Transform> list)
     {
-        Transform newInstance = Instantiate(prefab, startSpawnPos, Quaternion.identity) as Transform;
+        Transform newInstance = Instantiate(prefab, startSpawnPos, Quaternion.identity);
 
         if (newInstance != null)
         {
