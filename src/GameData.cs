@@ -95,7 +95,7 @@ public class GameData : MonoBehaviour
 		// разсчет значения параметра
 		int parVal = -1;
 		// TryParse sets parVal to 0 when the text is not a number, so the -1 is never returned.
-		if (int.TryParse(paramString.Split(' ')[1], out parVal));
+		int.TryParse(paramString.Split(' ')[1], out parVal);
 
 		return parVal;
 	}

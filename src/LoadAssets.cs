@@ -78,7 +78,7 @@ public class LoadAssets : MonoBehaviour
             string[] bundleObjectsNames = bundleNames[i].Split(' ');
             if (bundleObjectsNames.Length > 1 && bundlesSettings[i] == "111") {
                 for (int ii = 1; ii < bundleObjectsNames.Length; ii++) {
-                    yield return StartCoroutine(InstantiateGameObjectAsync(bundleNames[i].Split(' ')[0], bundleObjectsNames[ii]));
+                    yield return StartCoroutine(InstantiateGameObjectAsync(bundleObjectsNames[0], bundleObjectsNames[ii]));
                 }
             }
         }

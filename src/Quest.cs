@@ -151,8 +151,7 @@ public class Quest : MonoBehaviour
                 // late.
                 foreach (QuestTargets targ in qTargets.GetInvocationList())
                 {
-                    bool result2 = targ();
-                    if (!result2)
+                    if (!targ())
                     {
                         result = false;
                         break;
@@ -189,8 +188,7 @@ public class Quest : MonoBehaviour
             bool result = false;
             foreach (QuestTargets targ in qTargets.GetInvocationList())
             {
-                bool result2 = targ();
-                if (!result2)
+                if (!targ())
                 {
                     result = false;
                     break;
