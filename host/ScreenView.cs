@@ -69,7 +69,7 @@ public static class ScreenView
         FirstPersonController fpc = UnityEngine.Object.FindObjectsOfType<FirstPersonController>().FirstOrDefault();
         Console.WriteLine("cameras: " + string.Join(", ", cameras.Select(c => c.name)) + (tone != null ? "; exposure " + tone.exposureAdjustment : "")
             + (fpc != null ? "; gyro " + fpc.m_MouseLook.XGyroSensitivity + "/" + fpc.m_MouseLook.YGyroSensitivity : "")
-            + (UnityEngine.Screen.sleepTimeout == -1 ? "; the screen stays on" : ""));
+            + (UnityEngine.Screen.sleepTimeout == SleepTimeout.NeverSleep ? "; the screen stays on" : ""));
         Tile tile = AnimationManager.currTile;
         if (tile != null)
             Console.WriteLine("tile " + tile.name + ": frame " + CameraAnimation.currFrame + " of " + tile.cameraAnimation.framesSeqs.Length

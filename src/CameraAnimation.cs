@@ -107,7 +107,7 @@ public class CameraAnimation : MonoBehaviour {
             // window.
             if(currFrame < loopEndFrame +1 && currFrame > loopStartFrame)
             {
-                float jumpFrame = (int)ControlInputs.currMoveDirection == 0 ?
+                float jumpFrame = ControlInputs.currMoveDirection == MoveDirection.forward ?
                     moveForwardFrame :
                     ControlInputs.currMoveDirection == MoveDirection.left ?
                     moveLeftFrame :

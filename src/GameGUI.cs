@@ -13,7 +13,7 @@ public class GameGUI : MonoBehaviour
 	/// panels.
 	/// </summary>
 	private GameState gameStateTemp = GameState.death;
-	public static StartMenuState startMenuState = 0;
+	public static StartMenuState startMenuState = StartMenuState.mainMenu;
 	private StartMenuState startMenuTempState = StartMenuState.options;
 
 	void Start()

@@ -4,7 +4,6 @@ public class ScreenSleep : MonoBehaviour {
 
     // Use this for initialization
     void Awake () {
-        // -1 is SleepTimeout.NeverSleep: the screen stays on.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 }

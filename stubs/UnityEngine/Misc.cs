@@ -46,6 +46,11 @@ namespace UnityEngine
         public static int sleepTimeout = 0;
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public static class Application
     {
         public static string version = "1.0";
