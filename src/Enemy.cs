@@ -145,7 +145,7 @@ public class Enemy : MonoBehaviour
 	}
 
 
-	public static void PlayerCollision(GameObject collider1, GameObject collider2)
+	public static void PlayerCollision(GameObject other, GameObject enemyPart)
 	{
 		Debug.Log("DeathHand:HIT ");
 		// Zeroing lives first makes the next call always reach death, even when character 1's
@@ -160,7 +160,7 @@ public class Enemy : MonoBehaviour
 		if (corpse != null)
 		{
 			corpse.transform.localScale = Vector3.one;
-			corpse.transform.parent = collider2.transform;
+			corpse.transform.parent = enemyPart.transform;
 			MeshFilter mf = corpse.AddComponent<MeshFilter>();
 			MeshRenderer mr = corpse.AddComponent<MeshRenderer>();
 			SkinnedMeshRenderer smr = corpse.GetComponent<SkinnedMeshRenderer>();

@@ -36,11 +36,11 @@ public class GameGUI : MonoBehaviour
 		}
 		if (startMenuState != startMenuTempState)
 		{
-			for (int i2 = 0; i2 < startMenuParents.Length; i2++)
+			for (int i = 0; i < startMenuParents.Length; i++)
 			{
-				if (startMenuParents[i2] != null)
+				if (startMenuParents[i] != null)
 				{
-					startMenuParents[i2].gameObject.SetActive(((int)startMenuState == i2));
+					startMenuParents[i].gameObject.SetActive(((int)startMenuState == i));
 				}
 			}
 			startMenuTempState = startMenuState;
